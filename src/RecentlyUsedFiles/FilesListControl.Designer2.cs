@@ -149,6 +149,7 @@ namespace RecentlyUsedFiles
             this.optionsPanel.Size = new System.Drawing.Size(236, 197);
             this.optionsPanel.TabIndex = 1;
             this.optionsPanel.Visible = false;
+            this.optionsPanel.WrapContents = false;
             // 
             // sortGroupBox
             // 

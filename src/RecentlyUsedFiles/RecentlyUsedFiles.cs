@@ -455,6 +455,7 @@ namespace RecentlyUsedFiles
         private void SolutionEvents_BeforeClosing()
         {
             this.filesManager.RemoveAll();
+            RefreshFiles();
         }
 
         /// <summary>

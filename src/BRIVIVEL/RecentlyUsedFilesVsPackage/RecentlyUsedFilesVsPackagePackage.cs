@@ -265,6 +265,7 @@ namespace BRIVIVEL.RecentlyUsedFilesVsPackage
         private void SolutionEvents_BeforeClosing()
         {
             filesManager.RemoveAll();
+            RefreshFiles();
         }
 
         /// <summary>
