@@ -135,8 +135,6 @@ namespace VisualStudio
             return this.dte.Open.Select(d => d.Face).ToList().GetEnumerator();
         }
 
-        public int get_Count() { return this.dte.Open.Count; }
-
         public Document Item(object index)
         {
             Doc doc = this.dte.Open.FirstOrDefault(d => d.FullName == (string)index);
@@ -271,8 +269,6 @@ namespace VisualStudio
 
         /// <summary>The key bound to the command, from a binding such as "Global::Ctrl+Q".</summary>
         public Keys Key { get; private set; }
-
-        public string get_Name() { return this.Name; }
 
         public void set_Bindings(object bindings)
         {
