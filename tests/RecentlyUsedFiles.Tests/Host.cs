@@ -35,9 +35,19 @@ namespace RecentlyUsedFiles.Tests
         public FilesListControl Panel { get { return (FilesListControl)this.ToolWindow.get_Object(); } }
 
         /// <summary>The panel's entries, each a row of file icon, file name and close box.</summary>
-        public Control[] Entries { get { return Get<Control>(this.Panel, "flowLayoutPanel1").Controls.Cast<Control>().ToArray(); } }
+        public Control[] Entries { get { return EntriesOf(this.Panel); } }
 
-        public string[] Listed { get { return this.Entries.Select(e => e.Controls[1].Text).ToArray(); } }
+        public string[] Listed { get { return ListedIn(this.Panel); } }
+
+        public static Control[] EntriesOf(FilesListControl panel)
+        {
+            return Get<Control>(panel, "flowLayoutPanel1").Controls.Cast<Control>().ToArray();
+        }
+
+        public static string[] ListedIn(FilesListControl panel)
+        {
+            return EntriesOf(panel).Select(e => e.Controls[1].Text).ToArray();
+        }
 
         public string[] Open { get { return this.Editor.Dte.Open.Select(d => Path.GetFileName(d.FullName)).ToArray(); } }
 

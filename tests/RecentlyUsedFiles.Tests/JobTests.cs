@@ -119,7 +119,7 @@ namespace RecentlyUsedFiles.Tests
                 {
                     next.LoadAddIns(AppDomain.CurrentDomain.BaseDirectory);
                     var panel = (FilesListControl)next.Dte.ToolWindows.Created.Single().get_Object();
-                    Assert.Equal(new[] { "Alpha.cs", "Beta.cs" }, Host.Get<Control>(panel, "flowLayoutPanel1").Controls.Cast<Control>().Select(e => e.Controls[1].Text));
+                    Assert.Equal(new[] { "Alpha.cs", "Beta.cs" }, Host.ListedIn(panel));
                     Host.Raise(Host.Get<Control>(panel, "optionButton"), "OnClick", EventArgs.Empty);
                     Assert.Equal("2", Host.Get<TextBox>(panel, "maxFilestextBox").Text);
                     Assert.True(Host.Get<RadioButton>(panel, "radioButtonAlphabetical").Checked);

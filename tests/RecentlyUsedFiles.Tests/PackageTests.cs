@@ -23,16 +23,15 @@ namespace RecentlyUsedFiles.Tests
                 typeof(RecentlyUsedFilesVsPackagePackage).GetField("_applicationObject", Private).SetValue(package, host.Editor.Dte.Face);
                 typeof(RecentlyUsedFilesVsPackagePackage).GetField("filesListControl", Private).SetValue(package, panel);
                 typeof(RecentlyUsedFilesVsPackagePackage).GetMethod("PrepareToolWindow", Private).Invoke(package, null);
-                Control list = Host.Get<Control>(panel, "flowLayoutPanel1");
-                Assert.Equal(new[] { "Gamma.cs", "Beta.cs", "Alpha.cs" }, list.Controls.Cast<Control>().Select(e => e.Controls[1].Text));
+                Assert.Equal(new[] { "Gamma.cs", "Beta.cs", "Alpha.cs" }, Host.ListedIn(panel));
 
                 host.Editor.Dte.OpenFile(host.Create("Delta.cs"));
-                Host.Raise(list.Controls[1].Controls[2], "OnClick", System.EventArgs.Empty);
-                Assert.Equal(new[] { "Delta.cs", "Beta.cs", "Alpha.cs" }, list.Controls.Cast<Control>().Select(e => e.Controls[1].Text));
+                Host.Raise(Host.EntriesOf(panel)[1].Controls[2], "OnClick", System.EventArgs.Empty);
+                Assert.Equal(new[] { "Delta.cs", "Beta.cs", "Alpha.cs" }, Host.ListedIn(panel));
                 Assert.DoesNotContain("Gamma.cs", host.Open);
 
                 host.Editor.Dte.CloseSolution();
-                Assert.Empty(list.Controls);
+                Assert.Empty(Host.ListedIn(panel));
             }
         }
     }
