@@ -575,7 +575,7 @@ namespace RecentlyUsedFiles
             return currentlySelected;
         }
 
-        internal void ShowMessage(string message)
+        internal static void ShowMessage(string message)
         {
             System.Windows.Forms.MessageBox.Show(message, "Recently Used Files");
         }

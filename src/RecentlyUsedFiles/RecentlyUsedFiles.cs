@@ -271,9 +271,7 @@ namespace RecentlyUsedFiles
             }
             catch (Exception ex)
             {
-                // If the window could not be created, filesListControl may still be null, and this
-                // line then throws a second exception.
-                filesListControl.ShowMessage(ex.Message);
+                FilesListControl.ShowMessage(ex.Message);
             }
         }
 

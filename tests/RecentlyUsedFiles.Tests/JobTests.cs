@@ -32,6 +32,16 @@ namespace RecentlyUsedFiles.Tests
                 Assert.True(host.ToolWindow.Form.Visible);
                 Assert.Equal(new[] { "Gamma.cs", "Beta.cs", "Alpha.cs" }, host.Listed);
             }
+            // From an assembly without the control the window can't be created: its error is shown.
+            using (var editor = new Editor(new string[0]))
+            {
+                var entry = new AddInEntry { ProgID = "RecentlyUsedFiles.Connect", Assembly = typeof(JobTests).Assembly };
+                var connect = new Connect();
+                Array custom = new object[0];
+                connect.OnConnection(editor.Dte.Face, Extensibility.ext_ConnectMode.ext_cm_Startup, entry.Face, ref custom);
+                Assert.Equal("The add-in's assembly has no class RecentlyUsedFiles.FilesListControl",
+                    Host.Answer(DialogResult.OK, () => connect.OnStartupComplete(ref custom)));
+            }
         }
 
         [Fact]
