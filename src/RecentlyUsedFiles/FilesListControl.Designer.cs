@@ -433,7 +433,7 @@ namespace RecentlyUsedFiles
                     break;
 
                 default:
-                    if (char.IsLetter((char)e.KeyValue))
+                    if (e.KeyCode >= Keys.A && e.KeyCode <= Keys.Z)
                     {
                         this.SelectAnotherFile(sender, false, (char)e.KeyValue);
                     }
