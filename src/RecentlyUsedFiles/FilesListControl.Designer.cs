@@ -642,9 +642,9 @@ namespace RecentlyUsedFiles
             {
                 FileClicked(this, new FileClickedEventArgs(fileButton.Name, fileButton.Text));
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                System.Windows.Forms.MessageBox.Show("The file does not exist at the original location. It may have been moved, deleted or renamed.\n\n Please click the Sync button to get your dashboard completely in sync with the editor.", "Recently Used Files", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                System.Windows.Forms.MessageBox.Show("The file does not exist at the original location. It may have been moved, deleted or renamed.\n\n Please click the Sync button to get your dashboard completely in sync with the editor.\n\n" + ex.Message, "Recently Used Files", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 
