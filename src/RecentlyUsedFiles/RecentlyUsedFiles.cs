@@ -191,6 +191,7 @@ namespace RecentlyUsedFiles
                     RegisterEvents();
                     this.LoadOpenFiles();
                     CreateToolWindow();
+                    handled = true;
                 }
             }
         }
