@@ -540,9 +540,8 @@ namespace RecentlyUsedFiles
                     bool alreadyAdded = false;
                     foreach (FileInfo file in this.filesManager.Files)
                     {
-                        // This comparison is case-sensitive, unlike ContainsFile, so a path that
-                        // differs only in case is added again.
-                        if (file.Path == document.FullName)
+                        // Paths are compared without case, as in ContainsFile.
+                        if (file.Path.ToLower() == document.FullName.ToLower())
                         {
                             alreadyAdded = true;
                             break;

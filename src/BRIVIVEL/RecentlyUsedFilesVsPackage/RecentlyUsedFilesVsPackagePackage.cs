@@ -348,8 +348,8 @@ namespace BRIVIVEL.RecentlyUsedFilesVsPackage
                     var alreadyExists = false;
                     foreach (var fileInfo in filesManager.Files)
                     {
-                        // Unlike sync, this comparison is case sensitive.
-                        if (fileInfo.Path == doc.FullName)
+                        // As in sync, this comparison ignores case.
+                        if (fileInfo.Path.ToLower() == doc.FullName.ToLower())
                         {
                             alreadyExists = true;
                             break;
