@@ -168,7 +168,7 @@ namespace RecentlyUsedFiles
                                 this.filesManager.AddFile(document);
                             }
                         }
-                        catch (Exception ex) { }
+                        catch (Exception) { }
                     }
                 }
             } 
@@ -206,18 +206,18 @@ namespace RecentlyUsedFiles
             bool added = false;
             if (this.filesManager.Files.Count == 0)
             {
-                foreach (EnvDTE.Document document1 in this._applicationObject.Documents)
+                foreach (EnvDTE.Document openDocument in this._applicationObject.Documents)
                 {
-                    if (document1.ActiveWindow != null)
+                    if (openDocument.ActiveWindow != null)
                     {
                         try
                         {
-                            if (document1.ProjectItem != null) 
+                            if (openDocument.ProjectItem != null) 
                             {
-                                this.filesManager.AddFile(document1);
+                                this.filesManager.AddFile(openDocument);
                             }
                         }
-                        catch (Exception ex) { }
+                        catch (Exception) { }
                     }
                 }
                 RefreshFiles();
@@ -246,11 +246,10 @@ namespace RecentlyUsedFiles
                 {
                     Windows2 windows2 = (Windows2) this._applicationObject.Windows;
                     string assemblyPath = this.visualStudioDirectory + "\\Addins\\RecentlyUsedFiles.dll";
-                    string guidString = "RecentlyUsedFiles.FilesListControl";
-                    string guid = ToolWindowGuid;
+                    string className = "RecentlyUsedFiles.FilesListControl";
                     // tempObject receives the hosted FilesListControl instance, which is cast and
                     // stored right after.
-                    this.toolWindow = windows2.CreateToolWindow2(this._addInInstance, assemblyPath, guidString, "Recently Used Files", guid, ref tempObject);
+                    this.toolWindow = windows2.CreateToolWindow2(this._addInInstance, assemblyPath, className, "Recently Used Files", ToolWindowGuid, ref tempObject);
                     this.toolWindow.IsFloating = false;
                     this.toolWindow.Visible = true;
                     this.filesListControl = (FilesListControl)this.tempObject;
@@ -347,17 +346,17 @@ namespace RecentlyUsedFiles
             CleanUpZombies();
             // Each open document starts as unseen (false); ContainsFile flips it to true when a
             // listed entry matches it.
-            Dictionary<Document, bool> dict = new Dictionary<Document, bool>();
-            foreach (EnvDTE.Document documentX in this._applicationObject.Documents)
+            Dictionary<Document, bool> editorDocs = new Dictionary<Document, bool>();
+            foreach (EnvDTE.Document document in this._applicationObject.Documents)
             {
-                dict.Add(documentX, false);
+                editorDocs.Add(document, false);
             }
 
             List<FileInfo> newFiles = new List<FileInfo>();
 
             foreach(FileInfo file in this.filesManager.Files)
             {
-                if (ContainsFile(dict, file))
+                if (ContainsFile(editorDocs, file))
                 {
                     newFiles.Add(file);
                 }
@@ -366,7 +365,7 @@ namespace RecentlyUsedFiles
             // The surviving entries replace the old list before the unseen documents are appended,
             // so appended documents always follow the kept ones.
             this.filesManager.Files = newFiles;
-            foreach (KeyValuePair<Document, bool> keyValuePair in dict)
+            foreach (KeyValuePair<Document, bool> keyValuePair in editorDocs)
             {
                 if (keyValuePair.Value == false)
                 {
@@ -635,7 +634,7 @@ namespace RecentlyUsedFiles
             {
                 if (commandName == "RecentlyUsedFiles.Connect.RecentlyUsedFiles")
                 {
-                    status = (vsCommandStatus)vsCommandStatus.vsCommandStatusSupported | vsCommandStatus.vsCommandStatusEnabled;
+                    status = vsCommandStatus.vsCommandStatusSupported | vsCommandStatus.vsCommandStatusEnabled;
                     return;
                 }
             }
