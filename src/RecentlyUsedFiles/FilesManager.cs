@@ -217,11 +217,11 @@ namespace RecentlyUsedFiles
 			FileInfo fileInfo = files[fileId];
 			// Only the first 24 characters of the button text are compared, so a name longer than
 			// that is matched by its prefix.
-			string filetype = buttonText.Length >= 24 ? buttonText.Substring(0, 24) : buttonText;
+			string buttonTextPrefix = buttonText.Length >= 24 ? buttonText.Substring(0, 24) : buttonText;
 			// An entry whose path no longer contains its name, or whose name doesn't match the
 			// clicked button, means the list shown is stale; the caller is told instead of acting
 			// on the wrong entry.
-			if (!fileInfo.Path.Contains(fileInfo.Name) || !fileInfo.Name.Contains(filetype))
+			if (!fileInfo.Path.Contains(fileInfo.Name) || !fileInfo.Name.Contains(buttonTextPrefix))
 			{
 				outOfSync = true;
 				return fileInfo.Path;
