@@ -7,7 +7,7 @@ namespace BRIVIVEL.RecentlyUsedFilesVsPackage
         public const string guidRecentlyUsedFilesVsPackagePkgString = "b9081440-4c33-4c84-ad07-b0d47be46df6";
         public const string guidRecentlyUsedFilesVsPackageCmdSetString = "c9eacfff-7549-477f-8b55-082ad1b84a16";
         /// <summary>
-        /// Must match the Guid attribute on MyToolWindow.
+        /// The Guid attribute of MyToolWindow.
         /// </summary>
         public const string guidToolWindowPersistanceString = "7a764dcf-65d1-49f5-9454-ade23a36caaf";
         /// <summary>

@@ -8,10 +8,7 @@ using System.Windows.Forms;
 
 namespace BRIVIVEL.RecentlyUsedFilesVsPackage
 {
-    /// <summary>
-    /// The GUID matches guidToolWindowPersistanceString in GuidList; both must change together.
-    /// </summary>
-    [Guid("7a764dcf-65d1-49f5-9454-ade23a36caaf")]
+    [Guid(GuidList.guidToolWindowPersistanceString)]
     public class MyToolWindow : ToolWindowPane
     {
         public FilesListControl control;

@@ -200,7 +200,7 @@ namespace BRIVIVEL.RecentlyUsedFilesVsPackage
             var newFiles = new List<FileInfo>();
             foreach (var fileInfo in filesManager.Files)
             {
-                if (ContainsFile(editorDocs, @fileInfo))
+                if (ContainsFile(editorDocs, fileInfo))
                 {
                     newFiles.Add(fileInfo);
                 }
