@@ -162,8 +162,7 @@ namespace RecentlyUsedFiles
             }
 
             fileButton.Tag = "none";
-            var fileButtonText = files[count].Name;
-            fileButton.Text = fileButtonText;
+            fileButton.Text = files[count].Name;
             fileButton.Name = count.ToString();
             fileButton.TabIndex = count;
             this.tooltipControls.SetToolTip(fileButton, files[count].Path);
@@ -194,7 +193,7 @@ namespace RecentlyUsedFiles
             fileButton.MouseLeave -= this.fileButton_MouseLeave;
             fileButton.Click -= this.FileButton_Click;
             fileButton.KeyDown -= this.fileButton_KeyDown;
-            this.tooltipControls.SetToolTip(((SelectableLabel)(currentControl.Controls[1])), null);
+            this.tooltipControls.SetToolTip(fileButton, null);
 
             ((PictureBox)(currentControl.Controls[0])).Image = null;
             ((PictureBox)(currentControl.Controls[2])).Image = null;
@@ -203,7 +202,7 @@ namespace RecentlyUsedFiles
             ((PictureBox)(currentControl.Controls[2])).Click -= this.RemoveButton_Click;
             this.tooltipControls.SetToolTip(((PictureBox)(currentControl.Controls[2])), null);
 
-            ((TableLayoutPanel)(currentControl)).Paint -= this.buttonPanel_Paint;
+            currentControl.Paint -= this.buttonPanel_Paint;
             currentControl.Dispose();
         }
 
@@ -216,10 +215,10 @@ namespace RecentlyUsedFiles
                 if (fileButton.Tag.ToString() == "selected")
                 {
                     fileButton.Select();
-                    ((TableLayoutPanel)fileButton.Parent).BackColor = Color.LightBlue;
+                    fileButton.Parent.BackColor = Color.LightBlue;
                 }
                 else
-                    ((TableLayoutPanel)fileButton.Parent).BackColor = this.DefaultPanelBackgroundColor;
+                    fileButton.Parent.BackColor = this.DefaultPanelBackgroundColor;
             }
 
             this.Refresh();
@@ -294,8 +293,7 @@ namespace RecentlyUsedFiles
 
             fileButton.TextAlign = ContentAlignment.MiddleLeft;
             fileButton.Font = font;
-            var fileButtonText = files[count].Name;
-            fileButton.Text = fileButtonText;
+            fileButton.Text = files[count].Name;
             fileButton.Name = count.ToString();
             fileButton.TabIndex = count;
             fileButton.Anchor = AnchorStyles.None;
@@ -407,7 +405,7 @@ namespace RecentlyUsedFiles
 
                 case Keys.Delete:
                     int countSelected = Convert.ToInt32(((SelectableLabel)sender).Name);
-                    this.RemoveFile((PictureBox)(((TableLayoutPanel)(((SelectableLabel)sender).Parent)).Controls[2]));
+                    this.RemoveFile((PictureBox)((SelectableLabel)sender).Parent.Controls[2]);
 
                     if (this.flowLayoutPanel1.Controls.Count > countSelected)
                     {
@@ -429,7 +427,7 @@ namespace RecentlyUsedFiles
 
                 case Keys.Enter:
                 case Keys.Space:
-                    this.FileSelected(((SelectableLabel)sender));
+                    this.FileSelected((SelectableLabel)sender);
                     break;
 
                 default:
@@ -467,7 +465,7 @@ namespace RecentlyUsedFiles
             SelectableLabel currentlySelected = null;
             previousSelected = null;
 
-            var controls = ((FlowLayoutPanel)sender.Parent.Parent).Controls;
+            var controls = sender.Parent.Parent.Controls;
 
             var justSetSelected = false;
             var gotToMiddleOfControlList = false;
@@ -475,7 +473,7 @@ namespace RecentlyUsedFiles
 
             for (int count = 0; count < controls.Count; count++)
             {
-                SelectableLabel currentControl = (SelectableLabel)(((TableLayoutPanel)controls[count]).Controls[1]);
+                SelectableLabel currentControl = (SelectableLabel)controls[count].Controls[1];
 
                 if (currentControl.Tag.ToString() == "selected")
                 {
@@ -528,7 +526,7 @@ namespace RecentlyUsedFiles
                                 case -1: //up
                                     if (count > 0)
                                     {
-                                        var previousControl = (SelectableLabel)(((TableLayoutPanel)controls[count - 1]).Controls[1]);
+                                        var previousControl = (SelectableLabel)controls[count - 1].Controls[1];
                                         currentlySelected = previousControl;
                                         previousControl.Tag = "selected";
                                         previousControl.Select();
@@ -545,7 +543,7 @@ namespace RecentlyUsedFiles
                     }
                 }
 
-                ((TableLayoutPanel)(controls[count])).Refresh();
+                controls[count].Refresh();
             }
 
             if (shouldGoToCharInText && currentlySelected == null)
@@ -554,7 +552,7 @@ namespace RecentlyUsedFiles
                 {
                     for (int count = 0; count < controls.Count; count++)
                     {
-                        SelectableLabel currentControl = (SelectableLabel)(((TableLayoutPanel)controls[count]).Controls[1]);
+                        SelectableLabel currentControl = (SelectableLabel)controls[count].Controls[1];
                         if (currentControl.Text.StartsWith(charToGoTo.ToString(), StringComparison.OrdinalIgnoreCase))
                         {
                             currentlySelected = currentControl;
@@ -623,20 +621,20 @@ namespace RecentlyUsedFiles
 
         private void FileSelected(Control fileButton)
         {
-            var controls = ((FlowLayoutPanel)fileButton.Parent.Parent).Controls;
+            var controls = fileButton.Parent.Parent.Controls;
 
             for (int count = 0; count < controls.Count; count++)
             {
-                var currentlabel = (SelectableLabel)(((TableLayoutPanel)controls[count]).Controls[1]);
+                var currentlabel = (SelectableLabel)controls[count].Controls[1];
                 var currentTag = currentlabel.Tag.ToString();
                 currentlabel.Tag = "none";
                 if (currentTag == "selected")
-                    ((TableLayoutPanel)controls[count]).Refresh();
+                    controls[count].Refresh();
             }
 
             fileButton.Tag = "selected";
             fileButton.Select();
-            ((TableLayoutPanel)fileButton.Parent).BackColor = this.DefaultPanelBackgroundColor;
+            fileButton.Parent.BackColor = this.DefaultPanelBackgroundColor;
 
             try
             {
