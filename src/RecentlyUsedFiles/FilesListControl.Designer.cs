@@ -51,7 +51,7 @@ namespace RecentlyUsedFiles
             this.buttonCloseAll = new Button();
             this.optionButtonFlowLayoutPanel = new FlowLayoutPanel();
             this.labelHappyHolidays = new Label();
-            flowLayoutPanel1 = new FlowLayoutPanel();
+            filesFlowLayoutPanel = new FlowLayoutPanel();
 
             this.tooltip = new ToolTip(this.components);
             this.tooltipControls = new ToolTip(this.components);
@@ -77,7 +77,7 @@ namespace RecentlyUsedFiles
             this.parentFlowLayoutPanel.Controls.Add(this.optionsPanel);
             this.parentFlowLayoutPanel.Controls.Add(this.optionButtonFlowLayoutPanel);
             this.parentFlowLayoutPanel.Controls.Add(this.labelHappyHolidays);
-            this.parentFlowLayoutPanel.Controls.Add(flowLayoutPanel1);
+            this.parentFlowLayoutPanel.Controls.Add(filesFlowLayoutPanel);
             this.parentFlowLayoutPanel.Dock = DockStyle.Fill;
             this.parentFlowLayoutPanel.Location = new System.Drawing.Point(0, 0);
             this.parentFlowLayoutPanel.Name = "parentFlowLayoutPanel";
@@ -312,17 +312,17 @@ namespace RecentlyUsedFiles
             this.labelHappyHolidays.Text = "*** Happy Holidays !!! ***";
             this.labelHappyHolidays.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             // 
-            // flowLayoutPanel1
+            // filesFlowLayoutPanel
             // 
-            flowLayoutPanel1.AutoSize = true;
-            flowLayoutPanel1.AutoSizeMode = AutoSizeMode.GrowAndShrink;
-            flowLayoutPanel1.BackColor = Color.White;
-            flowLayoutPanel1.Dock = DockStyle.Fill;
-            flowLayoutPanel1.FlowDirection = FlowDirection.TopDown;
-            flowLayoutPanel1.Location = new System.Drawing.Point(3, 267);
-            flowLayoutPanel1.Name = "flowLayoutPanel1";
-            flowLayoutPanel1.Size = new System.Drawing.Size(272, 401);
-            flowLayoutPanel1.TabIndex = 0;
+            filesFlowLayoutPanel.AutoSize = true;
+            filesFlowLayoutPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
+            filesFlowLayoutPanel.BackColor = Color.White;
+            filesFlowLayoutPanel.Dock = DockStyle.Fill;
+            filesFlowLayoutPanel.FlowDirection = FlowDirection.TopDown;
+            filesFlowLayoutPanel.Location = new System.Drawing.Point(3, 267);
+            filesFlowLayoutPanel.Name = "filesFlowLayoutPanel";
+            filesFlowLayoutPanel.Size = new System.Drawing.Size(272, 401);
+            filesFlowLayoutPanel.TabIndex = 0;
 
             // 
             // FilesListControl

@@ -13,7 +13,7 @@ namespace RecentlyUsedFiles
 
         private Font font = new Font(FontFamily.GenericSansSerif, 9.8f);
         private IContainer components;
-        private FlowLayoutPanel flowLayoutPanel1;
+        private FlowLayoutPanel filesFlowLayoutPanel;
         private FlowLayoutPanel optionButtonFlowLayoutPanel;
         private TableLayoutPanel parentFlowLayoutPanel;
         private Color DefaultPanelBackgroundColor = Color.FromArgb(255, 220, 240, 255);
@@ -114,14 +114,14 @@ namespace RecentlyUsedFiles
         private void SyncFiles(List<FileInfo> files, bool processResize, int windowWidth, bool wrapFiles)
         {
             this.whileSyncingItems = true;
-            var controlCount = flowLayoutPanel1.Controls.Count;
+            var controlCount = filesFlowLayoutPanel.Controls.Count;
             var diff = controlCount - files.Count;
 
             if (diff > 0)
             {
                 for (var count = controlCount - 1; count >= controlCount - diff; count--)
                 {
-                    var currentControl = flowLayoutPanel1.Controls[count];
+                    var currentControl = filesFlowLayoutPanel.Controls[count];
                     this.DisposeControl(currentControl);
                 }
             }
@@ -141,7 +141,7 @@ namespace RecentlyUsedFiles
 
         private void UpdateFileControl(List<FileInfo> files, int count, bool processResize, int windowWidth, bool wrapFiles)
         {
-            var parentControl = (TableLayoutPanel)(flowLayoutPanel1.Controls[count]);
+            var parentControl = (TableLayoutPanel)(filesFlowLayoutPanel.Controls[count]);
             var fileButton = (SelectableLabel)parentControl.Controls[1];
             var deleteButton = (PictureBox)parentControl.Controls[2];
 
@@ -179,9 +179,9 @@ namespace RecentlyUsedFiles
 
         private void DisposeCurrentControls()
         {
-            for (int count = flowLayoutPanel1.Controls.Count - 1; count >= 0; count--)
+            for (int count = filesFlowLayoutPanel.Controls.Count - 1; count >= 0; count--)
             {
-                var currentControl = flowLayoutPanel1.Controls[count];
+                var currentControl = filesFlowLayoutPanel.Controls[count];
                 this.DisposeControl(currentControl);
             }
         }
@@ -208,7 +208,7 @@ namespace RecentlyUsedFiles
 
         internal void SelectFile()
         {
-            foreach (var filelabel in flowLayoutPanel1.Controls)
+            foreach (var filelabel in filesFlowLayoutPanel.Controls)
             {
                 var fileButton = ((SelectableLabel)((TableLayoutPanel)filelabel).Controls[1]);
 
@@ -259,7 +259,7 @@ namespace RecentlyUsedFiles
 
             filePanel.Controls.Add(fileButton);
             filePanel.Controls.Add(deleteButton);
-            flowLayoutPanel1.Controls.Add(filePanel);
+            filesFlowLayoutPanel.Controls.Add(filePanel);
         }
 
         private void AddFileItem(List<FileInfo> files, int count, int windowWidth, bool wrapFiles)
@@ -325,7 +325,7 @@ namespace RecentlyUsedFiles
             filePanel.Controls.Add(fileLogoBox);
             filePanel.Controls.Add(fileButton);
             filePanel.Controls.Add(deleteBox);
-            flowLayoutPanel1.Controls.Add(filePanel);
+            filesFlowLayoutPanel.Controls.Add(filePanel);
 
             if (count == 0)
             {
@@ -372,18 +372,18 @@ namespace RecentlyUsedFiles
         private void SetScroll()
         {
             this.parentFlowLayoutPanel.Dock = DockStyle.None;
-            flowLayoutPanel1.AutoSize = true;
-            flowLayoutPanel1.AutoScroll = false;
+            filesFlowLayoutPanel.AutoSize = true;
+            filesFlowLayoutPanel.AutoScroll = false;
             this.parentFlowLayoutPanel.VerticalScroll.Enabled = true;
             this.parentFlowLayoutPanel.HorizontalScroll.Enabled = true;
         }
 
         public void ResizeWrap(int windowHeight, int windowWidth)
         {
-            flowLayoutPanel1.AutoSize = false;
-            flowLayoutPanel1.AutoScroll = true;
-            flowLayoutPanel1.Width = windowWidth - 150;
-            flowLayoutPanel1.Height = windowHeight - 150;
+            filesFlowLayoutPanel.AutoSize = false;
+            filesFlowLayoutPanel.AutoScroll = true;
+            filesFlowLayoutPanel.Width = windowWidth - 150;
+            filesFlowLayoutPanel.Height = windowHeight - 150;
 
             this.parentFlowLayoutPanel.Dock = DockStyle.Fill;
 
@@ -407,11 +407,11 @@ namespace RecentlyUsedFiles
                     int countSelected = Convert.ToInt32(((SelectableLabel)sender).Name);
                     this.RemoveFile((PictureBox)((SelectableLabel)sender).Parent.Controls[2]);
 
-                    if (this.flowLayoutPanel1.Controls.Count > countSelected)
+                    if (this.filesFlowLayoutPanel.Controls.Count > countSelected)
                     {
-                        ((SelectableLabel)this.flowLayoutPanel1.Controls[0].Controls[1]).Tag = "none";
-                        ((SelectableLabel)this.flowLayoutPanel1.Controls[countSelected].Controls[1]).Tag = "selected";
-                        ((SelectableLabel)this.flowLayoutPanel1.Controls[countSelected].Controls[1]).Select();
+                        ((SelectableLabel)this.filesFlowLayoutPanel.Controls[0].Controls[1]).Tag = "none";
+                        ((SelectableLabel)this.filesFlowLayoutPanel.Controls[countSelected].Controls[1]).Tag = "selected";
+                        ((SelectableLabel)this.filesFlowLayoutPanel.Controls[countSelected].Controls[1]).Select();
                     }
 
                     this.SelectFile();

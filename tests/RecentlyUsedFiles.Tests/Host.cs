@@ -41,7 +41,7 @@ namespace RecentlyUsedFiles.Tests
 
         public static Control[] EntriesOf(FilesListControl panel)
         {
-            return Get<Control>(panel, "flowLayoutPanel1").Controls.Cast<Control>().ToArray();
+            return Get<Control>(panel, "filesFlowLayoutPanel").Controls.Cast<Control>().ToArray();
         }
 
         public static string[] ListedIn(FilesListControl panel)
