@@ -30,7 +30,7 @@ namespace RecentlyUsedFiles
         {
             this.components = new Container();
 
-            this.parentFlowLayoutPanel = new TableLayoutPanel();
+            this.parentTableLayoutPanel = new TableLayoutPanel();
             this.flowLayoutPanel4 = new FlowLayoutPanel();
             this.optionButton = new Button();
             this.buttonSync = new Button();
@@ -55,7 +55,7 @@ namespace RecentlyUsedFiles
 
             this.tooltip = new ToolTip(this.components);
             this.tooltipControls = new ToolTip(this.components);
-            this.parentFlowLayoutPanel.SuspendLayout();
+            this.parentTableLayoutPanel.SuspendLayout();
             this.flowLayoutPanel4.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBoxHelp)).BeginInit();
             this.optionsPanel.SuspendLayout();
@@ -66,28 +66,28 @@ namespace RecentlyUsedFiles
             this.SuspendLayout();
 
             // 
-            // parentFlowLayoutPanel
+            // parentTableLayoutPanel
             // 
-            this.parentFlowLayoutPanel.AutoSize = true;
-            this.parentFlowLayoutPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
-            this.parentFlowLayoutPanel.BackColor = System.Drawing.Color.White;
-            this.parentFlowLayoutPanel.ColumnCount = 1;
-            this.parentFlowLayoutPanel.ColumnStyles.Add(new ColumnStyle());
-            this.parentFlowLayoutPanel.Controls.Add(this.flowLayoutPanel4);
-            this.parentFlowLayoutPanel.Controls.Add(this.optionsPanel);
-            this.parentFlowLayoutPanel.Controls.Add(this.optionButtonFlowLayoutPanel);
-            this.parentFlowLayoutPanel.Controls.Add(this.labelHappyHolidays);
-            this.parentFlowLayoutPanel.Controls.Add(filesFlowLayoutPanel);
-            this.parentFlowLayoutPanel.Dock = DockStyle.Fill;
-            this.parentFlowLayoutPanel.Location = new System.Drawing.Point(0, 0);
-            this.parentFlowLayoutPanel.Name = "parentFlowLayoutPanel";
-            this.parentFlowLayoutPanel.RowStyles.Add(new RowStyle());
-            this.parentFlowLayoutPanel.RowStyles.Add(new RowStyle());
-            this.parentFlowLayoutPanel.RowStyles.Add(new RowStyle());
-            this.parentFlowLayoutPanel.RowStyles.Add(new RowStyle());
-            this.parentFlowLayoutPanel.RowStyles.Add(new RowStyle());
-            this.parentFlowLayoutPanel.Size = new System.Drawing.Size(278, 671);
-            this.parentFlowLayoutPanel.TabIndex = 2;
+            this.parentTableLayoutPanel.AutoSize = true;
+            this.parentTableLayoutPanel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
+            this.parentTableLayoutPanel.BackColor = System.Drawing.Color.White;
+            this.parentTableLayoutPanel.ColumnCount = 1;
+            this.parentTableLayoutPanel.ColumnStyles.Add(new ColumnStyle());
+            this.parentTableLayoutPanel.Controls.Add(this.flowLayoutPanel4);
+            this.parentTableLayoutPanel.Controls.Add(this.optionsPanel);
+            this.parentTableLayoutPanel.Controls.Add(this.optionButtonFlowLayoutPanel);
+            this.parentTableLayoutPanel.Controls.Add(this.labelHappyHolidays);
+            this.parentTableLayoutPanel.Controls.Add(filesFlowLayoutPanel);
+            this.parentTableLayoutPanel.Dock = DockStyle.Fill;
+            this.parentTableLayoutPanel.Location = new System.Drawing.Point(0, 0);
+            this.parentTableLayoutPanel.Name = "parentTableLayoutPanel";
+            this.parentTableLayoutPanel.RowStyles.Add(new RowStyle());
+            this.parentTableLayoutPanel.RowStyles.Add(new RowStyle());
+            this.parentTableLayoutPanel.RowStyles.Add(new RowStyle());
+            this.parentTableLayoutPanel.RowStyles.Add(new RowStyle());
+            this.parentTableLayoutPanel.RowStyles.Add(new RowStyle());
+            this.parentTableLayoutPanel.Size = new System.Drawing.Size(278, 671);
+            this.parentTableLayoutPanel.TabIndex = 2;
             // 
             // flowLayoutPanel4
             // 
@@ -333,12 +333,12 @@ namespace RecentlyUsedFiles
             this.AutoScroll = true;
             this.AutoSize = true;
             this.BackColor = System.Drawing.Color.White;
-            this.Controls.Add(this.parentFlowLayoutPanel);
+            this.Controls.Add(this.parentTableLayoutPanel);
             this.Location = new System.Drawing.Point(250, 100);
             this.Name = "FilesListControl";
             this.Size = new System.Drawing.Size(278, 671);
-            this.parentFlowLayoutPanel.ResumeLayout(false);
-            this.parentFlowLayoutPanel.PerformLayout();
+            this.parentTableLayoutPanel.ResumeLayout(false);
+            this.parentTableLayoutPanel.PerformLayout();
             this.flowLayoutPanel4.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.pictureBoxHelp)).EndInit();
             this.optionsPanel.ResumeLayout(false);

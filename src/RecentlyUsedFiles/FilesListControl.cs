@@ -15,7 +15,7 @@ namespace RecentlyUsedFiles
         private IContainer components;
         private FlowLayoutPanel filesFlowLayoutPanel;
         private FlowLayoutPanel optionButtonFlowLayoutPanel;
-        private TableLayoutPanel parentFlowLayoutPanel;
+        private TableLayoutPanel parentTableLayoutPanel;
         private Color DefaultPanelBackgroundColor = Color.FromArgb(255, 220, 240, 255);
         private FlowLayoutPanel optionsPanel;
         private Label label1;
@@ -371,11 +371,11 @@ namespace RecentlyUsedFiles
 
         private void SetScroll()
         {
-            this.parentFlowLayoutPanel.Dock = DockStyle.None;
+            this.parentTableLayoutPanel.Dock = DockStyle.None;
             filesFlowLayoutPanel.AutoSize = true;
             filesFlowLayoutPanel.AutoScroll = false;
-            this.parentFlowLayoutPanel.VerticalScroll.Enabled = true;
-            this.parentFlowLayoutPanel.HorizontalScroll.Enabled = true;
+            this.parentTableLayoutPanel.VerticalScroll.Enabled = true;
+            this.parentTableLayoutPanel.HorizontalScroll.Enabled = true;
         }
 
         public void ResizeWrap(int windowHeight, int windowWidth)
@@ -385,10 +385,10 @@ namespace RecentlyUsedFiles
             filesFlowLayoutPanel.Width = windowWidth - 150;
             filesFlowLayoutPanel.Height = windowHeight - 150;
 
-            this.parentFlowLayoutPanel.Dock = DockStyle.Fill;
+            this.parentTableLayoutPanel.Dock = DockStyle.Fill;
 
-            this.parentFlowLayoutPanel.VerticalScroll.Enabled = false;
-            this.parentFlowLayoutPanel.HorizontalScroll.Enabled = false;
+            this.parentTableLayoutPanel.VerticalScroll.Enabled = false;
+            this.parentTableLayoutPanel.HorizontalScroll.Enabled = false;
         }
 
         private void fileButton_KeyDown(object sender, KeyEventArgs e)
